@@ -1,6 +1,5 @@
-// Stand-in for the Google Analytics server (www.google-analytics.com), which can't be reached here.
-// It listens on this machine as the HTTP proxy that the module's WebClient is pointed at,
-// records and prints the account (utmac) and page (utmp) of each hit on /__utm.gif, and answers with a GIF.
+// Stand-in for the Google Analytics server, which can't be reached here: the HTTP proxy of the module's
+// requests, it records and prints the account (utmac) and page (utmp) of each /__utm.gif hit and answers a GIF.
 using System;
 using System.Collections.Concurrent;
 using System.Net;
@@ -47,7 +46,6 @@ namespace Free_USB_Guard
         public static void Main(string[] args)
         {
             Start(int.Parse(args[0]));
-            Console.WriteLine("GA_Collector listening on port " + args[0]);
             Thread.Sleep(Timeout.Infinite);
         }
     }
