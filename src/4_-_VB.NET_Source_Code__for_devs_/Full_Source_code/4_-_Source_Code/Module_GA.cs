@@ -106,7 +106,7 @@ namespace Free_USB_Guard
             try
             {
                 int errorCount = 0;
-                Module_USB_Guard.GA_Active_Threads += 1;
+                Interlocked.Increment(ref Module_USB_Guard.GA_Active_Threads);
 
                 while (true)
                 {
@@ -138,6 +138,7 @@ namespace Free_USB_Guard
                             break;
                         }
                     }
+                    finally { webClient.Dispose(); }
 
                     if (htmlData != null)
                     {
@@ -153,12 +154,12 @@ namespace Free_USB_Guard
                     Application.DoEvents();
                 }
 
-                Module_USB_Guard.GA_Active_Threads -= 1;
+                Interlocked.Decrement(ref Module_USB_Guard.GA_Active_Threads);
             }
             catch (Exception ex)
             {
                 Module_MyFunctions.Update_LOG("ERROR [GA_Thread(" + my_URL + ")] [" + ex.Message + "] " + ex.StackTrace);
-                Module_USB_Guard.GA_Active_Threads -= 1;
+                Interlocked.Decrement(ref Module_USB_Guard.GA_Active_Threads);
             }
         }
     }
