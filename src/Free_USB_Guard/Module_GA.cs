@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace Free_USB_Guard
 {
@@ -14,7 +13,7 @@ namespace Free_USB_Guard
             {
                 if (Module_USB_Guard.GA_Active_Threads > Module_USB_Guard.GA_Max_Threads)
                 {
-                    Module_MyFunctions.Update_LOG("[WARNING] GA_Send(" + my_Page + "): too many threads (" + Conversions.ToString(Module_USB_Guard.GA_Active_Threads) + ")");
+                    Module_MyFunctions.Update_LOG("[WARNING] GA_Send(" + my_Page + "): too many threads (" + Module_USB_Guard.GA_Active_Threads + ")");
                     return;
                 }
 
@@ -28,11 +27,11 @@ namespace Free_USB_Guard
                                       "&utmhid=" + randomGenerator.Next(1000000000) + 
                                       "&utmr=-&utmp=" + System.Web.HttpUtility.UrlEncode(my_Page) + 
                                       "&utmac=" + Module_USB_Guard.GA_ID + 
-                                      "&utmcc=__utma%3D1." + cid + "." + Conversions.ToString(unixTime) + "." + Conversions.ToString(unixTime) + "." + Conversions.ToString(unixTime) + ".2%3B%2B__utmz%3D1." + Conversions.ToString(unixTime) + ".1.1.utmcsr%3D(direct)%7Cutmccn%3D(direct)%7Cutmcmd%3D(none)%3B";
+                                      "&utmcc=__utma%3D1." + cid + "." + unixTime + "." + unixTime + "." + unixTime + ".2%3B%2B__utmz%3D1." + unixTime + ".1.1.utmcsr%3D(direct)%7Cutmccn%3D(direct)%7Cutmcmd%3D(none)%3B";
 
                 try
                 {
-                    new Thread(new ParameterizedThreadStart(a => GA_Thread(Conversions.ToString(a)))) { Priority = ThreadPriority.Normal }.Start(googleAnalyticsPage);
+                    new Thread(new ParameterizedThreadStart(a => GA_Thread((string)a))) { Priority = ThreadPriority.Normal }.Start(googleAnalyticsPage);
                 }
                 catch (Exception ex)
                 {
